@@ -8,11 +8,14 @@ public class Program
     {
         if (args.Length == 0)
         {
-            Console.WriteLine("usage: Program FILE");
+            Console.WriteLine("usage: Program FILE [REPORT]");
             return;
         }
 
         string equ = File.ReadAllText(args[0]);
+
+        // The report is written before the run, since a program may loop or halt for ever.
+        if (args.Length > 1) DebugDumper.GenerateDumpFile(equ, args[1]);
 
         // Nothing draws the pixel buffers, so they are left empty.
         Operations operations = new Operations(0);

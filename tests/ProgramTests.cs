@@ -18,11 +18,11 @@ namespace Tests
             return output.ToString();
         }
 
-        static string RunFile(string equ)
+        static string RunFile(string equ, params string[] more)
         {
             string path = Path.GetTempFileName();
             File.WriteAllText(path, equ);
-            try { return RunMain(path); }
+            try { return RunMain([path, .. more]); }
             finally { File.Delete(path); }
         }
 
@@ -50,6 +50,23 @@ namespace Tests
             string[] printed = RunFile(equ).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
 
             Assert.Equal(new[] { "6", "6", "8", "2", "2", "2", "4", "2", "0" }, printed);
+        }
+
+        [Fact]
+        public void MainWritesTheReportBeforeRunning()
+        {
+            string report = Path.GetTempFileName();
+            try
+            {
+                string printed = RunFile("NVAR a 6\nSEA a\nLDX\nSEA 2\nLDY\nSUB\nPRA\nJMP end\nPRX\n@end", report);
+
+                Assert.Equal("4" + Environment.NewLine, printed);
+                string[] lines = File.ReadAllLines(report);
+                Assert.Equal("[0] NVAR a 6             :: Create 'a' with value of '6'", lines[0]);
+                Assert.Equal("[5] SUB                  :: Subtract Y (2) from X (6) and store into the Accumulator (4)", lines[5]);
+                Assert.Equal("[7] JMP end              :: Jump to line end", lines[7]);
+            }
+            finally { File.Delete(report); }
         }
 
         [Fact]
