@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MainWritesTheReportBeforeRunning()
+        public void MainWritesTheReportAndRuns()
         {
             string report = Path.GetTempFileName();
             try
