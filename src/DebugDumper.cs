@@ -138,10 +138,17 @@ public class DebugDumper
                     explanation = $"Divide X ({mockStackX}) by Y ({mockStackY}) and store into the Accumulator ({mockAccumulator})";
                     break;
 
-                // Lists JZE, SFG and RFG, which the runtime loop never executes, and has no JNZE
-                // or JIE, which fall to "Unknown command".
+                // Lists JZE, SFG and RFG, which the runtime loop never executes.
                 case "JZE":
                     explanation = $"Jump to line {parts[1]} if Zero flag is true";
+                    break;
+
+                case "JNZE":
+                    explanation = $"Jump to line {parts[1]} if Zero flag is false";
+                    break;
+
+                case "JIE":
+                    explanation = $"Jump to line {parts[1]} if Equal flag is true";
                     break;
 
                 case "JMP":

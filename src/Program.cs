@@ -14,7 +14,7 @@ public class Program
 
         string equ = File.ReadAllText(args[0]);
 
-        // The report is written before the run, since a program may loop or halt for ever.
+        // The report is written before the run, since a program may loop for ever.
         if (args.Length > 1) DebugDumper.GenerateDumpFile(equ, args[1]);
 
         // Nothing draws the pixel buffers, so they are left empty.

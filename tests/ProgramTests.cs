@@ -45,11 +45,15 @@ namespace Tests
                 "SEA 0", "LDA 5", "PRA", "PRM 5",
                 "SEA 4", "LDX", "SEA 2", "LDY",
                 "MUL", "PRA", "SUB", "PRA", "DIV", "PRA", "STY", "PRA", "PRX", "PRY",
-                "SEA tmp", "PRA");
+                "SEA tmp", "PRA",
+                "LDX", "LDY", "SUB", "JNZE skip", "PRX",
+                "SEA 1", "LDX", "ADD", "JNZE skip", "PRA",
+                "@skip",
+                "HLT", "PRX");
 
             string[] printed = RunFile(equ).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
 
-            Assert.Equal(new[] { "6", "6", "8", "2", "2", "2", "4", "2", "0" }, printed);
+            Assert.Equal(new[] { "6", "6", "8", "2", "2", "2", "4", "2", "0", "0" }, printed);
         }
 
         [Fact]

@@ -143,8 +143,7 @@ namespace Core
                     }
                 case ComponentType.JNZE:
                     {
-                        // f_IsZer is never assigned in the shown code, so it stays 0 and this jump
-                        // is always taken.
+                        // f_IsZer is set by ADD, SUB, MUL and DIV when their result is 0.
                         if (f_IsZer != 1) pointer = ResolveValue(args[1]) - 1;
                         break;
                     }
@@ -162,21 +161,25 @@ namespace Core
                 case ComponentType.ADD:
                     {
                         Accumulator = StackX + StackY;
+                        f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.SUB:
                     {
                         Accumulator = StackX - StackY;
+                        f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.MUL: { 
                         Accumulator = StackX * StackY;
+                        f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.DIV:
                     {
                         // Throws DivideByZeroException when StackY is 0.
                         Accumulator = StackX / StackY;
+                        f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.PRA:
@@ -204,7 +207,9 @@ namespace Core
                     }
                 case ComponentType.HLT:
                     {
-                        while (true) { };
+                        // Moves the pointer past any last line, so the loop ends after its increment.
+                        pointer = int.MaxValue - 1;
+                        break;
                     }
             }
         }
