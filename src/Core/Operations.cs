@@ -41,13 +41,11 @@ namespace Core
         /// with unknown names giving 0; anything else is parsed as an integer, with unparsable text
         /// giving 0. A negative like "-3" parses as -3.
         /// </summary>
-        int ResolveValue(string shite)
+        int ResolveValue(string token)
         {
-            int i = 0;
-            
-            if(shite.Any(char.IsLetter))
+            if(token.Any(char.IsLetter))
             {
-                switch (shite)
+                switch (token)
                 {
                     case "ACC":
                         return Accumulator;
@@ -60,14 +58,14 @@ namespace Core
                     default:
                         // Marker names are stored in Variables too, so a variable and a marker
                         // with the same name share one entry.
-                        this.Variables.TryGetValue(shite, out i);
+                        this.Variables.TryGetValue(token, out int i);
                         return i;
                 }
                 
             }
-            else { int j; int.TryParse(shite, out j); return j; }
+            else { int.TryParse(token, out int j); return j; }
         }
-        int booltoint(bool val) { return val == true ? 1 : 0; }
+        int booltoint(bool val) { return val ? 1 : 0; }
         public void ExecuteCommand(ComponentType type, string[] args)
         {
             switch (type)
@@ -201,8 +199,8 @@ namespace Core
                     {
                         // Takes the address only as a literal number, unlike LDA/STA, so a
                         // variable name here prints Memory[0].
-                        int ii = 0; int.TryParse(args[1], out ii);
-                        Console.WriteLine(Memory[ii]);
+                        int.TryParse(args[1], out int address);
+                        Console.WriteLine(Memory[address]);
                         break;
                     }
                 case ComponentType.HLT:
