@@ -19,8 +19,8 @@ public class DebugDumper
         // Setup mock state for tracking values through the simulation
         Dictionary<string, int> variables = new Dictionary<string, int>();
         int mockAccumulator = 0;
-        int mockStackX = 0;
-        int mockStackY = 0;
+        int mockRegisterX = 0;
+        int mockRegisterY = 0;
 
         // Helper function to resolve variables or raw numbers
         int ResolveValue(string val)
@@ -88,23 +88,23 @@ public class DebugDumper
                     break;
 
                 case "LDX":
-                    mockStackX = mockAccumulator;
+                    mockRegisterX = mockAccumulator;
                     explanation = $"Load Accumulator ({mockAccumulator}) into X";
                     break;
 
                 case "LDY":
-                    mockStackY = mockAccumulator;
+                    mockRegisterY = mockAccumulator;
                     explanation = $"Load Accumulator ({mockAccumulator}) into Y";
                     break;
 
                 case "STX":
-                    mockAccumulator = mockStackX;
-                    explanation = $"Store X ({mockStackX}) into Accumulator";
+                    mockAccumulator = mockRegisterX;
+                    explanation = $"Store X ({mockRegisterX}) into Accumulator";
                     break;
 
                 case "STY":
-                    mockAccumulator = mockStackY;
-                    explanation = $"Store Y ({mockStackY}) into Accumulator";
+                    mockAccumulator = mockRegisterY;
+                    explanation = $"Store Y ({mockRegisterY}) into Accumulator";
                     break;
 
                 case "SEA":
@@ -117,25 +117,25 @@ public class DebugDumper
                     break;
 
                 case "ADD":
-                    mockAccumulator = mockStackX + mockStackY;
-                    explanation = $"Add X ({mockStackX}) and Y ({mockStackY}) and store into the Accumulator ({mockAccumulator})";
+                    mockAccumulator = mockRegisterX + mockRegisterY;
+                    explanation = $"Add X ({mockRegisterX}) and Y ({mockRegisterY}) and store into the Accumulator ({mockAccumulator})";
                     break;
 
                 case "SUB":
-                    mockAccumulator = mockStackX - mockStackY;
-                    explanation = $"Subtract Y ({mockStackY}) from X ({mockStackX}) and store into the Accumulator ({mockAccumulator})";
+                    mockAccumulator = mockRegisterX - mockRegisterY;
+                    explanation = $"Subtract Y ({mockRegisterY}) from X ({mockRegisterX}) and store into the Accumulator ({mockAccumulator})";
                     break;
 
                 case "MUL":
-                    mockAccumulator = mockStackX * mockStackY;
-                    explanation = $"Multiply X ({mockStackX}) and Y ({mockStackY}) and store into the Accumulator ({mockAccumulator})";
+                    mockAccumulator = mockRegisterX * mockRegisterY;
+                    explanation = $"Multiply X ({mockRegisterX}) and Y ({mockRegisterY}) and store into the Accumulator ({mockAccumulator})";
                     break;
 
                 case "DIV":
                     // With Y equal to 0 the accumulator keeps its previous value, so the line
                     // still prints a result; for example X=8, Y=0 after SEA 5 reports 5.
-                    if (mockStackY != 0) mockAccumulator = mockStackX / mockStackY;
-                    explanation = $"Divide X ({mockStackX}) by Y ({mockStackY}) and store into the Accumulator ({mockAccumulator})";
+                    if (mockRegisterY != 0) mockAccumulator = mockRegisterX / mockRegisterY;
+                    explanation = $"Divide X ({mockRegisterX}) by Y ({mockRegisterY}) and store into the Accumulator ({mockAccumulator})";
                     break;
 
                 // Lists JZE, SFG and RFG, which the runtime loop never executes.
@@ -164,7 +164,7 @@ public class DebugDumper
                     break;
 
                 case "GIE":
-                    explanation = $"Get if X ({mockStackX}) is equal to Y ({mockStackY})";
+                    explanation = $"Get if X ({mockRegisterX}) is equal to Y ({mockRegisterY})";
                     break;
 
                 case "PRA":
@@ -172,11 +172,11 @@ public class DebugDumper
                     break;
 
                 case "PRX":
-                    explanation = $"Print X ({mockStackX})";
+                    explanation = $"Print X ({mockRegisterX})";
                     break;
 
                 case "PRY":
-                    explanation = $"Print Y ({mockStackY})";
+                    explanation = $"Print Y ({mockRegisterY})";
                     break;
 
                 case "PRM":

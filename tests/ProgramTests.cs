@@ -109,7 +109,7 @@ namespace Tests
             Operations operations = Run("SEA 3\nFOO 9\nsea 8\n::joined comment\nLDX");
 
             Assert.Equal(3, operations.Accumulator);
-            Assert.Equal(3, operations.StackX);
+            Assert.Equal(3, operations.RegisterX);
         }
     }
 }

@@ -9,8 +9,8 @@ namespace Core
         public static int WindowSize = 0;
         
         public int Accumulator;
-        public int StackX;
-        public int StackY;
+        public int RegisterX;
+        public int RegisterY;
         
         public string Filename;
         public int pointer;
@@ -50,9 +50,9 @@ namespace Core
                     case "ACC":
                         return Accumulator;
                     case "RAX":
-                        return StackX;
+                        return RegisterX;
                     case "RAY":
-                        return StackY;
+                        return RegisterY;
                     case "f_IsEqual":
                         return this.f_IsEqu;
                     default:
@@ -108,22 +108,22 @@ namespace Core
 
                 case ComponentType.LDX:
                     {
-                        StackX = Accumulator;
+                        RegisterX = Accumulator;
                         break;
                     }
                 case ComponentType.LDY:
                     {
-                        StackY = Accumulator;
+                        RegisterY = Accumulator;
                         break;
                     }
                 case ComponentType.STX:
                     {
-                        Accumulator = StackX;
+                        Accumulator = RegisterX;
                         break;
                     }
                 case ComponentType.STY:
                     {
-                        Accumulator = StackY;
+                        Accumulator = RegisterY;
                         break;
                     }
                 case ComponentType.SEA:
@@ -153,30 +153,30 @@ namespace Core
                 case ComponentType.GIE:
                     {
                         // Stores the comparison as 1 or 0; JIE tests for 1.
-                        f_IsEqu = booltoint(StackX == StackY);
+                        f_IsEqu = booltoint(RegisterX == RegisterY);
                         break;
                     }
                 case ComponentType.ADD:
                     {
-                        Accumulator = StackX + StackY;
+                        Accumulator = RegisterX + RegisterY;
                         f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.SUB:
                     {
-                        Accumulator = StackX - StackY;
+                        Accumulator = RegisterX - RegisterY;
                         f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.MUL: { 
-                        Accumulator = StackX * StackY;
+                        Accumulator = RegisterX * RegisterY;
                         f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.DIV:
                     {
-                        // Throws DivideByZeroException when StackY is 0.
-                        Accumulator = StackX / StackY;
+                        // Throws DivideByZeroException when RegisterY is 0.
+                        Accumulator = RegisterX / RegisterY;
                         f_IsZer = booltoint(Accumulator == 0);
                         break;
                     }
@@ -187,12 +187,12 @@ namespace Core
                     }
                 case ComponentType.PRX:
                     {
-                        Console.WriteLine(this.StackX);
+                        Console.WriteLine(this.RegisterX);
                         break;
                     }
                 case ComponentType.PRY:
                     {
-                        Console.WriteLine(this.StackY);
+                        Console.WriteLine(this.RegisterY);
                         break;
                     }
                 case ComponentType.PRM:
