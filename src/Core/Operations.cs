@@ -15,8 +15,8 @@ namespace Core
         public string Filename;
         public int pointer;
         
-        public int f_IsEqu = 0;
-        public int f_IsZer = 0;
+        public int f_IsEqual = 0;
+        public int f_IsZero = 0;
         
         public Dictionary<string, int> Variables = new Dictionary<string, int>();
         public int[] Memory = new int[256];
@@ -54,7 +54,7 @@ namespace Core
                     case "RAY":
                         return RegisterY;
                     case "f_IsEqual":
-                        return this.f_IsEqu;
+                        return this.f_IsEqual;
                     default:
                         // Marker names are stored in Variables too, so a variable and a marker
                         // with the same name share one entry.
@@ -141,43 +141,43 @@ namespace Core
                     }
                 case ComponentType.JNZE:
                     {
-                        // f_IsZer is set by ADD, SUB, MUL and DIV when their result is 0.
-                        if (f_IsZer != 1) pointer = ResolveValue(args[1]) - 1;
+                        // f_IsZero is set by ADD, SUB, MUL and DIV when their result is 0.
+                        if (f_IsZero != 1) pointer = ResolveValue(args[1]) - 1;
                         break;
                     }
                 case ComponentType.JIE:
                     {
-                        if (f_IsEqu == 1) pointer = ResolveValue(args[1]) - 1;
+                        if (f_IsEqual == 1) pointer = ResolveValue(args[1]) - 1;
                         break;
                     }
                 case ComponentType.GIE:
                     {
                         // Stores the comparison as 1 or 0; JIE tests for 1.
-                        f_IsEqu = booltoint(RegisterX == RegisterY);
+                        f_IsEqual = booltoint(RegisterX == RegisterY);
                         break;
                     }
                 case ComponentType.ADD:
                     {
                         Accumulator = RegisterX + RegisterY;
-                        f_IsZer = booltoint(Accumulator == 0);
+                        f_IsZero = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.SUB:
                     {
                         Accumulator = RegisterX - RegisterY;
-                        f_IsZer = booltoint(Accumulator == 0);
+                        f_IsZero = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.MUL: { 
                         Accumulator = RegisterX * RegisterY;
-                        f_IsZer = booltoint(Accumulator == 0);
+                        f_IsZero = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.DIV:
                     {
                         // Throws DivideByZeroException when RegisterY is 0.
                         Accumulator = RegisterX / RegisterY;
-                        f_IsZer = booltoint(Accumulator == 0);
+                        f_IsZero = booltoint(Accumulator == 0);
                         break;
                     }
                 case ComponentType.PRA:
